@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class RewardPopUp : DefultPopup {
+    public Text reward;
+    /// <summary>
+    /// The argument is displayed as given; no key lookup happens.
+    /// </summary>
+    public void SetMessage(string msgKey) {
+        reward.text=msgKey;
+	}
+    public void ClaimReward(){
+        SingletonMonoBehaviour<OfflineEarning>.Instance.ClaimReward ();
+        ClosePanelNoSound ();
+    }
+}
