@@ -41,10 +41,9 @@ public class BarCharge : MonoBehaviour
     public void CancelCharge()
     {
         Value = 0.1f;
-        // Cancel is set only after this call, so it blocks the following GetUpValue rather than
-        // this one.
-        MyCercle.GetUpValue();
+        // Cancel is set first, so this release fires nothing and the next one fires as usual.
         MyCercle.Cancel = true;
+        MyCercle.GetUpValue();
     }
 
     public void Init()

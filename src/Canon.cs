@@ -269,11 +269,11 @@ public class Canon : MonoBehaviour {
             SaveDamage();
             UpdateItemUpgrade();
 
-            SoundManager.Instance.PlaySfxClip(1);
+            PanelSetting.Instance.PlaySoundFX(1);
         }
         else
         {
-           SoundManager.Instance.PlaySfxClip(4);
+           PanelSetting.Instance.PlaySoundFX(4);
             PanelGold.Play();
         }
     }
@@ -318,11 +318,11 @@ public class Canon : MonoBehaviour {
             PanelUpgrade.ValueChanceCritique.text = KMBhelper.KMBMaker(ChanceCritique) + "%";
             SaveChanceCritique();
             UpdateItemUpgrade();
-            SoundManager.Instance.PlaySfxClip(1);
+            PanelSetting.Instance.PlaySoundFX(1);
         }
         else
         {
-            SoundManager.Instance.PlaySfxClip(4);
+            PanelSetting.Instance.PlaySoundFX(4);
             PanelGold.Play();
         }
     }
@@ -389,12 +389,12 @@ public class Canon : MonoBehaviour {
             PanelUpgrade.ValueCrituqe.text = "X" + KMBhelper.KMBMaker(Critique);
             SaveCritique();
             UpdateItemUpgrade();
-            SoundManager.Instance.PlaySfxClip(1);
+            PanelSetting.Instance.PlaySoundFX(1);
         }
 
         else
         {
-            SoundManager.Instance.PlaySfxClip(4);
+            PanelSetting.Instance.PlaySoundFX(4);
             PanelGold.Play();
         }
     }
@@ -459,12 +459,12 @@ public class Canon : MonoBehaviour {
             PanelUpgrade.ValueCoolDown.text = KMBhelper.KMBMaker(CoolDownTimer) + "s";
             SaveCoolDownTimer();
             UpdateItemUpgrade();
-            SoundManager.Instance.PlaySfxClip(1);
+            PanelSetting.Instance.PlaySoundFX(1);
         }
 
         else
         {
-            SoundManager.Instance.PlaySfxClip(4);
+            PanelSetting.Instance.PlaySoundFX(4);
             PanelGold.Play();
         }
     }

@@ -57,19 +57,19 @@ public class FacebookManager : MonoBehaviour
                     }
                     else
                     {
-                        SettingsPopUp.Instance.Fb.SwitchOff();
+                        PanelSetting.Instance.Fb.SwitchOff();
                     }
                 }
                 else
                 {
-                    SettingsPopUp.Instance.Fb.SwitchOff();
+                    PanelSetting.Instance.Fb.SwitchOff();
                     SingletonMonoBehaviour<TitleController>.Instance.MessagePopup(LocalizationManager.instance.GetLocalizedValue("PleasecheckyourInternetconnection"));
                 }
             });
         }
         else
         {
-            SettingsPopUp.Instance.Fb.SwitchOff();
+            PanelSetting.Instance.Fb.SwitchOff();
             SingletonMonoBehaviour<TitleController>.Instance.MessagePopup(LocalizationManager.instance.GetLocalizedValue("PleasecheckyourInternetconnection"));
         }
     }
@@ -131,7 +131,7 @@ public class FacebookManager : MonoBehaviour
         }
         else
         {
-            SettingsPopUp.Instance.Fb.SwitchOn();
+            PanelSetting.Instance.Fb.SwitchOn();
             SingletonMonoBehaviour<TitleController>.Instance.MessagePopup(LocalizationManager.instance.GetLocalizedValue("PleasecheckyourInternetconnection"));
         }
     }
@@ -150,7 +150,7 @@ public class FacebookManager : MonoBehaviour
         else
         {
             FB.LogOut();
-            SettingsPopUp.Instance.Fb.SwitchOff();
+            PanelSetting.Instance.Fb.SwitchOff();
             PlayerPrefs.SetInt("Connected", 0);
             Debug.LogError("User cancelled login");
         }
@@ -167,7 +167,7 @@ public class FacebookManager : MonoBehaviour
             Debug.LogError(result.Error);
             FB.LogOut();
             PlayerPrefs.SetInt("Connected", 0);
-            SettingsPopUp.Instance.Fb.SwitchOff();
+            PanelSetting.Instance.Fb.SwitchOff();
         }
         else
         {
@@ -210,7 +210,7 @@ public class FacebookManager : MonoBehaviour
                     Debug.LogError("res erreur==0");
                     FB.LogOut();
                     PlayerPrefs.SetInt("Connected", 0);
-                    SettingsPopUp.Instance.Fb.SwitchOff();
+                    PanelSetting.Instance.Fb.SwitchOff();
                 }
             });
         }

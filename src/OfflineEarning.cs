@@ -178,7 +178,7 @@ public class OfflineEarning : SingletonMonoBehaviour<OfflineEarning>
 
     public void Claim()
     {
-        SoundManager.Instance.PlaySfxClip(0);
+        PanelSetting.Instance.PlaySoundFX(0);
 
         GameManager.Instance.MyPlayerProfile.AddGold(earning);
         earning = 0;
@@ -191,7 +191,7 @@ public class OfflineEarning : SingletonMonoBehaviour<OfflineEarning>
     }
     public void ClaimReward()
     {
-        SoundManager.Instance.PlaySfxClip(0);
+        PanelSetting.Instance.PlaySoundFX(0);
 
         GameManager.Instance.MyPlayerProfile.AddGold(earningDaily);
         earningDaily = 0;

@@ -17,6 +17,7 @@ public class PanelSetting : SingletonPanel<PanelSetting>
     public Color[] ColorText;
 
     public Animation Anim;
+    public SwitchButton Fb;
 
     protected override void Awake()
     {

@@ -22,7 +22,7 @@ public class PanelUpgrade : MonoBehaviour {
         // backdrop catch clicks aimed at what lies behind it.
         transform.GetComponent<Image> ().DOFade (0.5f, 0f);
         transform.GetComponent<Image> ().raycastTarget = true;
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySfxClip (3);
+        PanelSetting.Instance.PlaySoundFX (3);
     }
     public void OpenPower(UltiPower power) {
         SetPanelPower (power);
@@ -31,7 +31,7 @@ public class PanelUpgrade : MonoBehaviour {
         PanelGold.SetActive (true);
         transform.GetComponent<Image> ().DOFade (0.5f, 0f);
         transform.GetComponent<Image> ().raycastTarget = true;
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySfxClip (3);
+        PanelSetting.Instance.PlaySoundFX (3);
     }
     public void CloseCanon() {
         SpaceMotion.Play ("OpenStatic");
@@ -40,7 +40,7 @@ public class PanelUpgrade : MonoBehaviour {
         // Clearing alpha and the raycast target lets clicks pass through to the scene again.
         transform.GetComponent<Image> ().DOFade (0f, 0f);
         transform.GetComponent<Image> ().raycastTarget = false;
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySfxClip (2);
+        PanelSetting.Instance.PlaySoundFX (2);
     }
     public void ClosePower() {
         SpaceMotion.Play ("OpenStatic");
@@ -48,7 +48,7 @@ public class PanelUpgrade : MonoBehaviour {
         PowerUpgrade.SetActive (false);
         transform.GetComponent<Image> ().DOFade (0f, 0f);
         transform.GetComponent<Image> ().raycastTarget = false;
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySfxClip (2);
+        PanelSetting.Instance.PlaySoundFX (2);
     }
     public void SetPanelPower(UltiPower power) {
         
@@ -81,7 +81,7 @@ public class PanelUpgrade : MonoBehaviour {
 
     }
     public void SetTimePower(UnityEngine.Events.UnityAction action, float time, float maxValue, UltiPower power){
-        ValueDamgePower.text = "= X" + time;
+        ValueTimePower.text = "= X" + time;
         if (time >= maxValue){
             UpgradeTimePower.onClick.AddListener (NoThing);
             UpgradeTimePower.transform.GetChild (0).GetComponent<Text> ().text = "MAX";

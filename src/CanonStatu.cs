@@ -1,0 +1,5 @@
+public enum CanonStatu
+{
+    Locked,
+    UnLocekd
+}

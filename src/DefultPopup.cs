@@ -1,0 +1,7 @@
+public class DefultPopup : Panel
+{
+    public void ClosePanelNoSound()
+    {
+        Close();
+    }
+}

@@ -1,0 +1,5 @@
+public enum GameStatu
+{
+    Finish,
+    GameOver
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PanelGameOver : MonoBehaviour
+{
+    public GameObject DoubleBtn;
+    public bool isOpen;
+}

@@ -1,0 +1,5 @@
+public enum PanelState
+{
+    Open,
+    Close
+}

@@ -1,0 +1,5 @@
+public enum TaskStatus
+{
+    Pending,
+    Done
+}
