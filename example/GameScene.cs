@@ -73,9 +73,10 @@ public static class GameScene
         setting.Anim = setting.GetComponent<Animation>();
         setting.Fb = Add<SwitchButton>("FbSwitch", settings);
         setting.Fb.Knob = Make("FbKnob", setting.Fb.transform).transform;
-        Label("SettingsTitle", settings, "", "Settings");
-        Label("SoundLabel", settings, "", "Sound");
-        Label("VibrationLabel", settings, "", "Vibration");
+        // Beside the content, so that they start and take their language at once.
+        Label("SettingsTitle", setting.transform, "", "Settings");
+        Label("SoundLabel", setting.transform, "", "Sound");
+        Label("VibrationLabel", setting.transform, "", "Vibration");
 
         LocalizationManager localization = Add<LocalizationManager>("LocalizationManager");
         localization.FilesNames = new[] { "en", "jp", "fr", "cn", "ar" };
@@ -216,6 +217,7 @@ public static class GameScene
         save.Ulti = ulti;
         TutoManager tuto = Add<TutoManager>("TutoManager");
         Step04 step = Add<Step04>("Step04", tuto.transform);
+        step.StepAnim = Add<Animation>("Step04");
         step.UltiHint = Make("UltiHint", step.transform, false);
         // Steps 1 to 3 are not in this part.
         tuto.Steps = new List<MonoBehaviour> { null, null, null, step };

@@ -7,12 +7,14 @@ public class Step04 : MonoBehaviour
 {
     public bool IsReady = true;
     public bool IsDone;
+    public Animation StepAnim;
     public GameObject UltiHint;
 
     public void Restart()
     {
         IsDone = false;
         IsReady = true;
+        StepAnim.Play();
     }
 
     public void OpenUlti()
