@@ -119,7 +119,12 @@ public class GameServer
         {
             string id = (string)body["id_code"];
             Player linked;
-            if (!facebook.TryGetValue(id, out linked))
+            if (string.IsNullOrEmpty(id))
+            {
+                status = 400;
+                answer = Error(400, 400002, "no id_code");
+            }
+            else if (!facebook.TryGetValue(id, out linked))
             {
                 facebook[id] = player;
                 answer = Ok("Connection", Value(player));

@@ -27,6 +27,8 @@ public abstract class GameTest : IDisposable
         Application.version = "1.0.0";
         Server.AppVersion = "1.0.0";
         Server.TokenSeconds = 3600;
+        Facebook.Unity.FB.User = null;
+        UnityEngine.Monetization.Monetization.result = UnityEngine.Monetization.ShowResult.Finished;
     }
 
     protected static T Get<T>(string name) { return GameScene.Get<T>(name); }
