@@ -30,6 +30,7 @@ public static class Program
         {
             AppVersion = Setting("SERVER_APP_VERSION", "1.0.0"),
             TokenSeconds = double.Parse(Setting("TOKEN_SECONDS", "3600"), CultureInfo.InvariantCulture),
+            DataFile = Setting("SERVER_FILE", "server.json"),
         };
         server.Start();
         FB.User = new Dictionary<string, object>

@@ -8,6 +8,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public class GameServer
@@ -15,10 +16,12 @@ public class GameServer
     public string AppVersion = "1.0.0";
     public double TokenSeconds = 3600;
     public readonly int Port;
+    // Where the players are kept between runs; null keeps them in memory only.
+    public string DataFile;
 
     class Player
     {
-        public string Nickname, AccessToken, RefreshToken;
+        public string Nickname, AccessToken, RefreshToken, FacebookId;
         public DateTime Issued;
         public double Gold;
         public int Score = 1, Floos;
@@ -28,7 +31,6 @@ public class GameServer
     static readonly string[] itemNames = { "cannon_1", "cannon_2", "cannon_3", "cannon_4", "cannon_ultimate" };
     static readonly string[] propNames = { "damage", "critical_damage", "critical_chance", "cooldown" };
     readonly List<Player> players = new List<Player>();
-    readonly Dictionary<string, Player> facebook = new Dictionary<string, Player>();
     readonly HttpListener listener = new HttpListener();
 
     public GameServer(int port = 0)
@@ -48,6 +50,7 @@ public class GameServer
 
     public void Start()
     {
+        if (File.Exists(DataFile)) players.AddRange(JsonConvert.DeserializeObject<List<Player>>(File.ReadAllText(DataFile)));
         listener.Start();
         new Thread(() =>
         {
@@ -118,15 +121,15 @@ public class GameServer
         else if (node == "/player/connect")
         {
             string id = (string)body["id_code"];
-            Player linked;
+            Player linked = players.FirstOrDefault(p => p.FacebookId == id);
             if (string.IsNullOrEmpty(id))
             {
                 status = 400;
                 answer = Error(400, 400002, "no id_code");
             }
-            else if (!facebook.TryGetValue(id, out linked))
+            else if (linked == null)
             {
-                facebook[id] = player;
+                player.FacebookId = id;
                 answer = Ok("Connection", Value(player));
             }
             else
@@ -165,6 +168,7 @@ public class GameServer
             answer = Error(404, 404000, "no node " + node);
         }
 
+        if (DataFile != null) File.WriteAllText(DataFile, JsonConvert.SerializeObject(players));
         byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString());
         context.Response.StatusCode = status;
         context.Response.ContentType = "application/json";
