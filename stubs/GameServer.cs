@@ -59,7 +59,8 @@ public class GameServer
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
                 catch (HttpListenerException) { return; }
-                lock (players) Answer(context);
+                try { lock (players) Answer(context); }
+                catch (Exception) { context.Response.StatusCode = 400; context.Response.Close(); }
             }
         }) { IsBackground = true }.Start();
     }
