@@ -212,16 +212,6 @@ public static class GameScene
         ulti.TimePower = 5f;
         Add<Button>("UltiBtn", ulti.transform).onClick.AddListener(() => upgrade.OpenPower(ulti));
 
-        SaveManager save = Add<SaveManager>("SaveManager");
-        save.Canons = canons;
-        save.Ulti = ulti;
-        TutoManager tuto = Add<TutoManager>("TutoManager");
-        Step04 step = Add<Step04>("Step04", tuto.transform);
-        step.StepAnim = Add<Animation>("Step04");
-        step.UltiHint = Make("UltiHint", step.transform, false);
-        // Steps 1 to 3 are not in this part.
-        tuto.Steps = new List<MonoBehaviour> { null, null, null, step };
-
         TitleController title = Add<TitleController>("TitleController");
         title.TitleAnim = Add<Animation>("TitleController");
         title.MessagePanel = Panel<MessagePopUp>("MessagePopUp");
@@ -231,6 +221,17 @@ public static class GameScene
         title.RewardPanel = Panel<RewardPopUp>("RewardPopUp");
         title.RewardPanel.reward = Label("DailyReward", title.RewardPanel.transform.GetChild(0));
         title.UpdateVersionPanel = Panel<Panel>("UpdatePanel");
+
+        // Built after the panels, so that they have started and closed before it opens one.
+        SaveManager save = Add<SaveManager>("SaveManager");
+        save.Canons = canons;
+        save.Ulti = ulti;
+        TutoManager tuto = Add<TutoManager>("TutoManager");
+        Step04 step = Add<Step04>("Step04", tuto.transform);
+        step.StepAnim = Add<Animation>("Step04");
+        step.UltiHint = Make("UltiHint", step.transform, false);
+        // Steps 1 to 3 are not in this part.
+        tuto.Steps = new List<MonoBehaviour> { null, null, null, step };
 
         GameObject loading = Make("Loading", null, false);
         Add<Image>("LoadingImage", loading.transform);

@@ -59,6 +59,7 @@ public class PopupAdsTests : GameTest
         Assert.True(PlayerPrefs.HasKey("offline"));
 
         ComeBackAfter(600, 0);
+        Assert.True(Get<OfflinePopUp>("OfflinePopUp").IsOpen());
         Assert.Equal("120000", Get<Text>("OfflineReward").text);
         Get<OfflinePopUp>("OfflinePopUp").Claim();
         Assert.Equal(120000f, Profile.Gold);
