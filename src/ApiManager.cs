@@ -108,6 +108,7 @@ public class ApiManager : MonoBehaviour
     public void SetName(string name)
     {
         Name = name;
+        NameTxt.text = name;
     }
     public GameObject Loading;
 

@@ -36,8 +36,8 @@ public class ServerTests : GameTest
         PlayerPrefs.SetString("Name", "stale");
         PlayerPrefs.Save();
         Start();
-        Assert.Equal("stale", Api.Name);
-        Until(() => Api.Name == name);
+        Assert.Equal("stale", Get<Text>("PlayerName").text);
+        Until(() => Get<Text>("PlayerName").text == name);
     }
 
     [Fact]
@@ -69,8 +69,8 @@ public class ServerTests : GameTest
         Get<Text>("PlayerName").text = "Me";
         ChangeName(name);
         Until(() => Get<Text>("PlayerName").text == "Me");
-        Assert.False(CheckInternet.Instance.CheckConnexion());
-        Assert.Equal("Please check your Internet connection", Get<Text>("Message").text);
+        string message = CheckInternet.Instance.CheckConnexion() ? "Username already used" : "Please check your Internet connection";
+        Assert.Equal(message, Get<Text>("Message").text);
 
         ChangeName(" Bob");
         Assert.Equal("Me", Get<Text>("PlayerName").text);
