@@ -230,8 +230,10 @@ public static class GameScene
         Step04 step = Add<Step04>("Step04", tuto.transform);
         step.StepAnim = Add<Animation>("Step04");
         step.UltiHint = Make("UltiHint", step.transform, false);
-        // Steps 1 to 3 are not in this part.
+        step.Bar = canons[0].MyCercleCharge.MyBarCharge;
+        // Steps 1 to 3 are not in this part, so the tutorial starts at step 4.
         tuto.Steps = new List<MonoBehaviour> { null, null, null, step };
+        tuto.IndexCurrentStep = 3;
 
         GameObject loading = Make("Loading", null, false);
         Add<Image>("LoadingImage", loading.transform);
@@ -267,7 +269,8 @@ public static class GameScene
         Label("FbLabel", facebook.FbButton, "", "LoginFb");
     }
 
-    // One frame. The charge bar's clip fills the bar and empties it again while it plays.
+    // One frame. The charge bar's clip fills the bar and empties it again while it plays; the
+    // tutorial's clip fills it up and holds it full.
     public static void Frame(float deltaTime)
     {
         foreach (BarCharge bar in Object.FindObjectsOfType<BarCharge>())
@@ -275,8 +278,8 @@ public static class GameScene
             if (!bar.MyAnim.isPlaying) barTimes[bar] = 0f;
             else
             {
-                float t = barTimes[bar] = (barTimes.GetValueOrDefault(bar) + deltaTime * bar.MyAnim[bar.MotionName].speed) % 2f;
-                bar.BarTransform.fillAmount = t < 1f ? t : 2f - t;
+                float t = barTimes[bar] = barTimes.GetValueOrDefault(bar) + deltaTime * bar.MyAnim[bar.MotionName].speed;
+                bar.BarTransform.fillAmount = bar.MyAnim.clip == "TutoBarCharge" ? Mathf.Min(t, 1f) : 1f - System.Math.Abs(t % 2f - 1f);
             }
         }
         Host.Frame(deltaTime);

@@ -9,6 +9,12 @@ public class Step04 : MonoBehaviour
     public bool IsDone;
     public Animation StepAnim;
     public GameObject UltiHint;
+    public BarCharge Bar;
+
+    void Update()
+    {
+        IsDone = IsReady && Bar.BarTransform.fillAmount >= 1f;
+    }
 
     public void Restart()
     {

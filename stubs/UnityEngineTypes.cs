@@ -149,7 +149,7 @@ namespace UnityEngine
         }
     }
 
-    // Remembers the clip that it plays and each clip's speed; nothing moves.
+    // Remembers the clip that it plays (null: its default clip) and each clip's speed; nothing moves.
     public class Animation : Behaviour
     {
         public string clip;
@@ -164,8 +164,8 @@ namespace UnityEngine
                 return state;
             }
         }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string animation) { clip = animation; return Play(); }
+        public bool Play() { return Play(null); }
+        public bool Play(string animation) { clip = animation; isPlaying = true; return true; }
         public void Stop() { isPlaying = false; }
     }
 

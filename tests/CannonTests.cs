@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using SciFiArsenal;
 using UnityEngine;
@@ -232,26 +233,39 @@ public class CannonTests : GameTest
     [Fact]
     public void TutorialStepFourChargesTheUltimate()
     {
+        File.Delete(Prefs);
         Play();
-        TutoManager.Instance.IndexCurrentStep = 3;
+        CercleCharge cercle = Get<CercleCharge>("Cercle1");
         Step04 step = Get<Step04>("Step04");
-        Get<CercleCharge>("Cercle1").GetDonwValue();
+        cercle.GetDonwValue();
         Assert.Equal("TutoBarCharge", Get<Animation>("Bar1").clip);
-        Get<CercleCharge>("Cercle1").GetUpValue();
+        Frames(3);
+        cercle.GetUpValue();
         Assert.True(step.StepAnim.isPlaying);
-        Frames(40);
+        Assert.Equal(0f, Get<UltiPower>("Ulti").Charge);
 
-        step.IsDone = true;
-        Get<CercleCharge>("Cercle1").GetUpValue();
-        Assert.Equal("PERFECT", Get<Text>("Message1").text);
-        Assert.Equal(0f, Shots().Last().Damage);
-        Assert.Equal(0.5f, Get<UltiPower>("Ulti").Charge, 3);
-        Assert.True(step.UltiHint.activeSelf);
-
-        Get<UltiPower>("Ulti").AddCharge(0.5f);
-        Get<CercleCharge>("Cercle1").GetUpValue();
-        Assert.False(step.UltiHint.activeSelf);
+        for (int shot = 1; shot <= 2; shot++)
+        {
+            Until(() => cercle.Ready);
+            cercle.GetDonwValue();
+            Until(() => Get<Image>("BarFill1").fillAmount >= 1f);
+            Frames(5);
+            cercle.GetUpValue();
+            Assert.Equal("PERFECT", Get<Text>("Message1").text);
+            Assert.Equal(0f, Shots().Last().Damage);
+            Assert.Equal(shot == 1, step.UltiHint.activeSelf);
+        }
+        Assert.True(Get<UltiPower>("Ulti").Ready);
         Assert.True(TutoManager.Instance.EndTuto);
-        Assert.Equal(1, PlayerPrefs.GetInt("EndTuto"));
+        Quit();
+
+        Start();
+        cercle = Get<CercleCharge>("Cercle1");
+        Until(() => GameManager.Instance.GameStatu == GameStatu.Finish);
+        cercle.GetDonwValue();
+        Assert.Null(Get<Animation>("Bar1").clip);
+        Frames(3);
+        cercle.GetUpValue();
+        Assert.False(Get<Step04>("Step04").StepAnim.isPlaying);
     }
 }

@@ -18,7 +18,7 @@ public class FacebookTests : GameTest
     void NewGame()
     {
         Quit();
-        File.Delete(Prefs);
+        File.WriteAllText(Prefs, TutoEnded);
         Play();
     }
 

@@ -7,9 +7,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Builds the example's scene on a fresh PlayerPrefs file, with the game-server stand-in on a free port.
+// Builds the example's scene on a fresh PlayerPrefs file, with the tutorial ended, and the
+// game-server stand-in on a free port.
 public abstract class GameTest : IDisposable
 {
+    protected const string TutoEnded = "{\"EndTuto\":1}";
     protected static readonly GameServer Server = StartServer();
     protected readonly string Prefs = Path.GetTempFileName();
 
@@ -22,7 +24,7 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        File.Delete(Prefs);
+        File.WriteAllText(Prefs, TutoEnded);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Application.version = "1.0.0";
         Server.AppVersion = "1.0.0";
