@@ -83,7 +83,7 @@ public class ApiManager : MonoBehaviour
         NameInput.text = "";
         if (NameTxt.text.Length > 0 && NameTxt.text[0].ToString() != " ")
         {
-            string body = "{\"nickname\":\"" + NameTxt.text + "\"}";
+            string body = "{\"nickname\":\"" + JsonHelper.Escape(NameTxt.text) + "\"}";
             Instance.EditNickname(body, (Response res) => {
                 if (res.error.code == 0)
                 {
@@ -125,13 +125,14 @@ public class ApiManager : MonoBehaviour
         Loading.SetActive(true);
         WWW www = new WWW(Uri + version + pingServer + appId);
         yield return www;
-        if (www.error != null)
+        Response ping = Response.Deserlize(www.text);
+        if (www.error != null || ping == null)
         {
             Connected = false;
             Debug.Log("Server Down " + www.error);
         }
         else {
-            if (int.Parse(Response.Deserlize(www.text).data.value.appVersion.android.Replace(".", "")) > int.Parse(Application.version.Replace(".", ""))) { 
+            if (new System.Version(ping.data.value.appVersion.android) > new System.Version(Application.version)) { 
                 Debug.Log("Old Version");
                 Connected = false;
                 Uptodate = false;
@@ -158,6 +159,7 @@ public class ApiManager : MonoBehaviour
                 }
             }
         }
+        www.Dispose();
         Loading.SetActive(true);
         yield return new WaitForSeconds(3);
         Loading.SetActive(false);
@@ -370,7 +372,7 @@ public class ApiManager : MonoBehaviour
             else
             {
                 Response response = Response.Deserlize(www.downloadHandler.text);
-                if (response.error.code == ResponseCode.NoError)
+                if (response == null || response.error.code == ResponseCode.NoError)
                 {
                     callback(www);
                     Debug.Log("Get! Success " + requestNode);
@@ -402,7 +404,7 @@ public class ApiManager : MonoBehaviour
             else
             {
                 Response response = Response.Deserlize(www.downloadHandler.text);
-                if (response.error.code == ResponseCode.NoError)
+                if (response == null || response.error.code == ResponseCode.NoError)
                 {
                     callback(www);
                     if(Debug.isDebugBuild)
@@ -467,7 +469,7 @@ public class ApiManager : MonoBehaviour
             else
             {
                 Response response = Response.Deserlize(www.downloadHandler.text);
-                if (response.error.code == ResponseCode.NoError)
+                if (response == null || response.error.code == ResponseCode.NoError)
                 {
                     callback(www);
 
@@ -541,9 +543,14 @@ public class ApiManager : MonoBehaviour
                 callback(www);
             });
         }
+        else if (www.url.Contains(postRegister))
+        {
+            callback(www);
+        }
         else
         {
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.DeleteKey(accessTokenKey);
+            PlayerPrefs.DeleteKey(refreshTokenKey);
             Register(t =>
             {
                 callback(www);
@@ -570,7 +577,7 @@ public class ApiManager : MonoBehaviour
         {
             SyncData(sync =>
             {
-                synced = true;
+                synced = sync != null && sync.error.code == ResponseCode.NoError;
             });
         }
     }

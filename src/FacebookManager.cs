@@ -172,7 +172,7 @@ public class FacebookManager : MonoBehaviour
         else
         {
             FBUserDetails = result.ResultDictionary;
-            string body = "{\"id_code\":\"" + FBUserDetails["token_for_business"].ToString() + "\",\"type\":\"facebook\",\"firstName\":\"" + FBUserDetails["first_name"].ToString() + "\",\"lastName\":\"" + FBUserDetails["last_name"].ToString() + "\"}";
+            string body = "{\"id_code\":\"" + FBUserDetails["token_for_business"].ToString() + "\",\"type\":\"facebook\",\"firstName\":\"" + JsonHelper.Escape(FBUserDetails["first_name"].ToString()) + "\",\"lastName\":\"" + JsonHelper.Escape(FBUserDetails["last_name"].ToString()) + "\"}";
 
             ApiManager.Instance.Connect(body, (Response res) => {
                 if (res.error.code == ResponseCode.NoError)

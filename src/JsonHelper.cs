@@ -28,6 +28,21 @@ public static class JsonHelper
             return JsonUtility.ToJson(wrapper, prettyPrint);
         }
 
+        public static string Escape(string text)
+        {
+            System.Text.StringBuilder escaped = new System.Text.StringBuilder();
+            foreach (char c in text)
+            {
+                if (c == '"' || c == '\\')
+                    escaped.Append('\\').Append(c);
+                else if (c < ' ')
+                    escaped.Append("\\u").Append(((int)c).ToString("x4"));
+                else
+                    escaped.Append(c);
+            }
+            return escaped.ToString();
+        }
+
         [Serializable]
         private class Wrapper<T>
         {

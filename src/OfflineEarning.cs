@@ -59,6 +59,7 @@ public class OfflineEarning : SingletonMonoBehaviour<OfflineEarning>
             }
             else
             {
+                claimed = true;
                 Debug.Log("no earning");
             }
         }
@@ -215,11 +216,11 @@ public class OfflineEarning : SingletonMonoBehaviour<OfflineEarning>
 
         if (SaveManager.Instance.gameLoaded)
         {
-            if (pause)
+            if (!pause)
             {
                 if (GameManager.Instance.GameStatu == GameStatu.GameOver && !(GameManager.Instance.PanelGameOver.isOpen))
                 {
-                    // Stays false while an offer is pending, so resume and quit keep the old start
+                    // Stays false while an offer is pending, so pause and quit keep the old start
                     // time.
                     claimed = false;
                     GetOfflineEarnings();

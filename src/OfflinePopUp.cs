@@ -8,7 +8,7 @@ public class OfflinePopUp : DefultPopup
     public void SetMessage(string msgKey)
     {
 
-        reward.text = string.Format("{0:n0}", msgKey);
+        reward.text = string.Format("{0:n0}", int.Parse(msgKey));
     }
 
     public void Claim()

@@ -82,6 +82,7 @@ public class PanelUpgrade : MonoBehaviour {
     }
     public void SetTimePower(UnityEngine.Events.UnityAction action, float time, float maxValue, UltiPower power){
         ValueTimePower.text = "= X" + time;
+        UpgradeTimePower.onClick.RemoveAllListeners ();
         if (time >= maxValue){
             UpgradeTimePower.onClick.AddListener (NoThing);
             UpgradeTimePower.transform.GetChild (0).GetComponent<Text> ().text = "MAX";
@@ -175,14 +176,17 @@ public class PanelUpgrade : MonoBehaviour {
         }
     }
     public void MaxCritique(){
+        UpgradeCritique.onClick.RemoveAllListeners ();
         UpgradeCritique.onClick.AddListener (NoThing);
         UpgradeCritique.transform.GetChild (0).GetComponent<Text> ().text = "MAX";
     }
     public void MaxChance() {
+        UpgradeChanceCritique.onClick.RemoveAllListeners ();
         UpgradeChanceCritique.onClick.AddListener (NoThing);
         UpgradeChanceCritique.transform.GetChild (0).GetComponent<Text> ().text = "MAX";
     }
     public void MaxCooldown() {
+        UpgradeCoolDown.onClick.RemoveAllListeners ();
         UpgradeCoolDown.onClick.AddListener (NoThing);
         UpgradeCoolDown.transform.GetChild (0).GetComponent<Text> ().text = "MAX";
     }

@@ -17,7 +17,14 @@ public class Response
     public Error error;
     public Data data;
     public static Response Deserlize(string data) {
-        return JsonUtility.FromJson<Response>(data);
+        try
+        {
+            return JsonUtility.FromJson<Response>(data);
+        }
+        catch (ArgumentException)
+        {
+            return null;
+        }
     }
 }
 

@@ -24,7 +24,7 @@ public class SyncItems
     }
 
     //Here's a static method that converts a JSON string into an instance of this class...
-    public static ItemName Deserlize(string data) { return JsonUtility.FromJson<ItemName>(data); }
-    public static string Serlize(ItemName data) { return JsonUtility.ToJson(data); }
+    public static SyncItems Deserlize(string data) { return JsonUtility.FromJson<SyncItems>(data); }
+    public static string Serlize(SyncItems data) { return JsonUtility.ToJson(data); }
 
     }

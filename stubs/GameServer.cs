@@ -18,6 +18,10 @@ public class GameServer
     public readonly int Port;
     // Where the players are kept between runs; null keeps them in memory only.
     public string DataFile;
+    // The server takes no new players.
+    public bool RegisterClosed;
+    // A page that a proxy answers in the server's place; null lets the server answer.
+    public string Page;
 
     class Player
     {
@@ -69,6 +73,13 @@ public class GameServer
 
     void Answer(HttpListenerContext context)
     {
+        if (Page != null)
+        {
+            byte[] page = Encoding.UTF8.GetBytes(Page);
+            context.Response.OutputStream.Write(page, 0, page.Length);
+            context.Response.Close();
+            return;
+        }
         HttpListenerRequest request = context.Request;
         string path = request.Url.AbsolutePath;
         string node = path.Substring(path.IndexOf("/v1") + 3);
@@ -83,6 +94,8 @@ public class GameServer
             answer = Error(401, player == null ? 401001 : 401003, player == null ? "unknown token" : "token expired");
         else if (node == "/app/ping" || node == "/app/infos")
             answer = Ok(node, new JObject { ["appVersion"] = new JObject { ["android"] = AppVersion, ["ios"] = AppVersion } });
+        else if (node == "/player/register" && RegisterClosed)
+            answer = Error(400, 400003, "registration closed");
         else if (node == "/player/register")
         {
             player = new Player { Nickname = "Player" + (players.Count + 1) };

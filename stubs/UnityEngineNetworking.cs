@@ -83,5 +83,6 @@ namespace UnityEngine
         public string text { get { return request.downloadHandler.text; } }
         public string error { get { return request.isNetworkError ? "Cannot connect to destination host" : request.isHttpError ? request.responseCode + " error" : null; } }
         internal override bool KeepWaiting(float deltaTime) { return !request.isDone; }
+        public void Dispose() { request.Dispose(); }
     }
 }

@@ -106,11 +106,13 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { if (file != null) File.WriteAllText(file, JsonConvert.SerializeObject(values)); }
     }
 
-    // Public fields only, enums as numbers; an empty text gives null.
+    // Public fields only, enums as numbers; an empty text gives null, a text that is not JSON throws
+    // ArgumentException.
     public static class JsonUtility
     {
         class PublicFields : DefaultContractResolver
@@ -127,7 +129,11 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
-        public static T FromJson<T>(string json) { return string.IsNullOrEmpty(json) ? default(T) : JsonConvert.DeserializeObject<T>(json, settings); }
+        public static T FromJson<T>(string json)
+        {
+            try { return string.IsNullOrEmpty(json) ? default(T) : JsonConvert.DeserializeObject<T>(json, settings); }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
+        }
         public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint) { return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings); }
     }

@@ -164,6 +164,14 @@ public class CannonTests : GameTest
         Canon canon = Get<Canon>("Canon1");
         canon.OpenPanelUpgrade();
         Profile.SetGold(10000);
+        Canon capped = Get<Canon>("Canon2");
+        capped.Critique = 5f;
+        capped.ChanceCritique = 50f;
+        capped.CoolDownTimer = 1f;
+        Get<PanelUpgrade>("PanelUpgrade").OpenCanon(capped);
+        foreach (string max in new[] { "UpgradeCritique", "UpgradeChanceCritique", "UpgradeCoolDown" }) Get<Button>(max).OnPointerClick(new PointerEventData());
+        Assert.Equal(new[] { 2f, 10f, 3f, 10000f }, new[] { canon.Critique, canon.ChanceCritique, canon.CoolDownTimer, Profile.Gold });
+        canon.OpenPanelUpgrade();
 
         Get<Button>("UpgradeDamage").OnPointerClick(new PointerEventData());
         Assert.Equal(11f, canon.Damage, 3);

@@ -12,7 +12,7 @@ public class FacebookTests : GameTest
 
     static Dictionary<string, object> User(string tokenForBusiness)
     {
-        return new Dictionary<string, object> { ["id"] = "1", ["first_name"] = "Sam", ["last_name"] = "Sample", ["email"] = "s@example.com", ["token_for_business"] = tokenForBusiness };
+        return new Dictionary<string, object> { ["id"] = "1", ["first_name"] = "Sam \"Sammy\"", ["last_name"] = "Sample", ["email"] = "s@example.com", ["token_for_business"] = tokenForBusiness };
     }
 
     void NewGame()

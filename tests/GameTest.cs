@@ -29,6 +29,8 @@ public abstract class GameTest : IDisposable
         Application.version = "1.0.0";
         Server.AppVersion = "1.0.0";
         Server.TokenSeconds = 3600;
+        Server.RegisterClosed = false;
+        Server.Page = null;
         Facebook.Unity.FB.User = null;
         UnityEngine.Monetization.Monetization.result = UnityEngine.Monetization.ShowResult.Finished;
     }

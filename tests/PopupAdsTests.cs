@@ -43,7 +43,7 @@ public class PopupAdsTests : GameTest
         title.OfflinePopUp("1234");
         Assert.Equal("hello", Get<Text>("Message").text);
         Assert.Equal("50", Get<Text>("DailyReward").text);
-        Assert.Equal("1234", Get<Text>("OfflineReward").text);
+        Assert.Equal("1,234", Get<Text>("OfflineReward").text);
         title.CloseActivePopUp(true);
         Assert.False(Get<OfflinePopUp>("OfflinePopUp").IsOpen());
         Assert.True(Get<MessagePopUp>("MessagePopUp").IsOpen());
@@ -60,7 +60,7 @@ public class PopupAdsTests : GameTest
 
         ComeBackAfter(600, 0);
         Assert.True(Get<OfflinePopUp>("OfflinePopUp").IsOpen());
-        Assert.Equal("120000", Get<Text>("OfflineReward").text);
+        Assert.Equal("120,000", Get<Text>("OfflineReward").text);
         Get<OfflinePopUp>("OfflinePopUp").Claim();
         Assert.Equal(120000f, Profile.Gold);
         Assert.False(Get<OfflinePopUp>("OfflinePopUp").IsOpen());
@@ -76,6 +76,15 @@ public class PopupAdsTests : GameTest
         ComeBackAfter(600, 0);
         Get<OfflinePopUp>("OfflinePopUp").Double();
         Until(() => Profile.Gold == 120000f);
+
+        // A pause during the title, as after a game over, starts the away clock; the resume pays.
+        ComeBackAfter(100, 0);
+        Program.Command("pause", System.IO.TextWriter.Null);
+        Assert.False(Get<OfflinePopUp>("OfflinePopUp").IsOpen());
+        PlayerPrefs.SetString("offline", (long.Parse(PlayerPrefs.GetString("offline")) - 600 * TimeSpan.TicksPerMinute).ToString());
+        Program.Command("resume", System.IO.TextWriter.Null);
+        Assert.True(Get<OfflinePopUp>("OfflinePopUp").IsOpen());
+        Assert.Equal("120,000", Get<Text>("OfflineReward").text);
     }
 
     [Fact]

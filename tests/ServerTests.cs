@@ -29,7 +29,7 @@ public class ServerTests : GameTest
         Assert.Equal(Api.accessToken, PlayerPrefs.GetString("access_token"));
         Assert.NotEqual("", PlayerPrefs.GetString("refresh_token"));
         Assert.False(Get<Image>("LoadingImage").enabled);
-        string name = ChangeName("Ann" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        string name = ChangeName("Ann \"A\\" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Until(() => Api.Name == name);
         Quit();
 
@@ -55,6 +55,29 @@ public class ServerTests : GameTest
         Assert.Equal(GameStatu.Finish, GameManager.Instance.GameStatu);
         Assert.False(Get<Image>("LoadingImage").enabled);
         Assert.False(Api.Loading.activeSelf);
+    }
+
+    [Fact]
+    public void ANewerAppAProxyPageOrAClosedRegistrationStillStartTheGame()
+    {
+        Application.version = "2.0.0";
+        Server.AppVersion = "1.9.10";
+        Play();
+        Quit();
+
+        Server.Page = "<html><body>Sign in to this network</body></html>";
+        Start();
+        Until(() => GameManager.Instance.GameStatu == GameStatu.Finish);
+        Assert.False(Api.Connected);
+        Quit();
+
+        Server.Page = null;
+        Server.RegisterClosed = true;
+        System.IO.File.WriteAllText(Prefs, TutoEnded);
+        Start();
+        Until(() => GameManager.Instance.GameStatu == GameStatu.Finish);
+        Assert.False(Api.Connected);
+        Assert.Equal("", Api.accessToken);
     }
 
     [Fact]
@@ -87,6 +110,12 @@ public class ServerTests : GameTest
         Get<Canon>("Canon1").UpGradeDamage();
         Get<Canon>("Canon2").UnLocked();
         Assert.False(Api.synced);
+        string uri = Api.Uri;
+        Api.Uri = new GameServer().Uri; // a free port: the sync can't reach a server
+        Program.Command("pause", System.IO.TextWriter.Null);
+        Until(() => !Api.Loading.activeSelf);
+        Assert.False(Api.synced);
+        Api.Uri = uri;
         Program.Command("pause", System.IO.TextWriter.Null);
         Until(() => Api.synced);
 
@@ -114,6 +143,7 @@ public class ServerTests : GameTest
         Assert.NotEqual("unknown", Api.accessToken);
         Assert.NotEqual(refresh, Api.refreshToken);
         Assert.Equal(Api.refreshToken, PlayerPrefs.GetString("refresh_token"));
+        Assert.Equal(1, PlayerPrefs.GetInt("EndTuto"));
     }
 
     [Fact]

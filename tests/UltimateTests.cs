@@ -42,10 +42,17 @@ public class UltimateTests : GameTest
         Assert.Equal("MAX", Get<Text>("UpgradeDamagePowerPrice").text);
         Assert.Equal(1f, Get<Image>("UpgradeDamagePower").color.a);
 
-        upgrade.SetTimePower(upgrade.NoThing, 3f, 10f, ulti);
+        int bought = 0;
+        upgrade.SetTimePower(() => bought++, 3f, 10f, ulti);
+        upgrade.SetTimePower(() => bought++, 3f, 10f, ulti);
+        Get<Button>("UpgradeTimePower").OnPointerClick(new PointerEventData());
+        Assert.Equal(1, bought);
         Assert.Equal("= X3", Get<Text>("ValueTimePower").text);
         Assert.Equal("300", Get<Text>("ValueDamagePower").text);
         Assert.Equal("5", Get<Text>("UpgradeTimePowerPrice").text);
+        upgrade.SetTimePower(() => bought++, 10f, 10f, ulti);
+        Get<Button>("UpgradeTimePower").OnPointerClick(new PointerEventData());
+        Assert.Equal(1, bought);
 
         upgrade.ClosePower();
         Assert.False(upgrade.PowerUpgrade.activeSelf);
