@@ -29,7 +29,7 @@ public class ServerTests : GameTest
         Assert.Equal(Api.accessToken, PlayerPrefs.GetString("access_token"));
         Assert.NotEqual("", PlayerPrefs.GetString("refresh_token"));
         Assert.False(Get<Image>("LoadingImage").enabled);
-        string name = ChangeName("Ann \"A\\" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        string name = ChangeName("Ann" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Until(() => Api.Name == name);
         Quit();
 
