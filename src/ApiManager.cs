@@ -85,7 +85,7 @@ public class ApiManager : MonoBehaviour
         {
             string body = "{\"nickname\":\"" + JsonHelper.Escape(NameTxt.text) + "\"}";
             Instance.EditNickname(body, (Response res) => {
-                if (res.error.code == 0)
+                if (res.error.code == ResponseCode.NoError)
                 {
                     UpdateName(NameTxt.text);
                 }

@@ -108,17 +108,16 @@ public class LocalizationManager : MonoBehaviour
                 break;
 
             case SystemLanguage.Arabic:
-                // These literals are Language values used as indexes into FilesNames and TextName.
-                defaultLanguage = 4;
+                defaultLanguage = (int)Language.AR;
                 break;
             case SystemLanguage.French:
-                defaultLanguage = 2;
+                defaultLanguage = (int)Language.FR;
                 break;
             case SystemLanguage.Chinese:
-                defaultLanguage = 3;
+                defaultLanguage = (int)Language.CN;
                 break;
             case SystemLanguage.Japanese:
-                defaultLanguage = 1;
+                defaultLanguage = (int)Language.JP;
                 break;
 
             default:
