@@ -73,8 +73,7 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager>
         Loading.SetActive(false);
 
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(rewardedVideoId) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent(rewardedVideoId) as ShowAdPlacementContent;
         // A timeout shows the localized NoAds popup. The callback then never runs, so no reward or
         // popup closing happens.
         if (timeWaite >= 5)

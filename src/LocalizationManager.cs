@@ -45,8 +45,6 @@ public class LocalizationManager : MonoBehaviour
     {
         // A fresh dictionary is built each time, so keys from the previous language never linger.
         localizedText = new Dictionary<string, string>();
-        string fulePath = Application.streamingAssetsPath + "/" + fileName + ".json";
-
         var loadFile = Resources.Load<TextAsset>(fileName);
 
         LocalizationData localizationData = JsonUtility.FromJson<LocalizationData>(loadFile.ToString());
@@ -127,8 +125,7 @@ public class LocalizationManager : MonoBehaviour
         }
         // A saved choice overrides the system language. The default applies only when no pref
         // exists.
-        Language lang = (Language)PlayerPrefs.GetInt("language", defaultLanguage);
-       MyLanguage = lang;
+       MyLanguage = (Language)PlayerPrefs.GetInt("language", defaultLanguage);
 
         
          UpdateLanguage();

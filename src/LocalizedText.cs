@@ -20,7 +20,6 @@ public class LocalizedText : MonoBehaviour
     public  void ChangeValue()
     {
         Text text = GetComponent<Text>();
-        ArabicText Atext=GetComponent<ArabicText>();
         text.text = LocalizationManager.instance.GetLocalizedValue(key);
 
     }

@@ -126,10 +126,9 @@ public class OfflineEarning : SingletonMonoBehaviour<OfflineEarning>
         if (PlayerPrefs.GetString(dailyKey, "NEW") != "NEW")
         {
             // Relies on rewardTime having been set by GetReward or SaveDailyRewardTime.
-            long rewardtime = rewardTime;
             bool timeout = false;
 
-            DateTime time = new DateTime(rewardtime);
+            DateTime time = new DateTime(rewardTime);
             timePassed = DateTime.Now - time;
             seconds = (int)timePassed.TotalSeconds;
             if (seconds >= minRewardTime)

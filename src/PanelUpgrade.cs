@@ -157,7 +157,6 @@ public class PanelUpgrade : MonoBehaviour {
         }
     }
     public void SetCoolDown(UnityEngine.Events.UnityAction action,float coolDown, float maxValue, Canon canon){
-        double coool = System.Math.Round (coolDown, 2);
         ValueCoolDown.text = KMBhelper.KMBMaker(coolDown) + "s";
         if (canon.CoolDownTimerPrice > GameManager.Instance.MyPlayerProfile.Gold)
             UpgradeCoolDown.GetComponent<ItemUpgrade> ().FadeOn ();

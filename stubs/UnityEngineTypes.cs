@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public static string version = "1.0.0";
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         // The language of LANG (fr_FR.UTF-8 is French), as a phone's system language.
         public static SystemLanguage systemLanguage
