@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using ArabicSupport;
 /// <summary>
 /// Upgrade sheet for a cannon or an ultimate power. Each stat row shows its value and its price,
 /// fades when gold falls short, and shows "MAX" once the stat's limit is reached.

@@ -1,5 +1,5 @@
-// Stand-ins for the bought plug-ins: DOTween (the tweened value reaches its end at once), Arabic
-// support (empty) and the sci-fi effects pack's projectile (it keeps what Canon.Fire gives it).
+// Stand-ins for the bought plug-ins: DOTween (the tweened value reaches its end at once) and the
+// sci-fi effects pack's projectile (it keeps what Canon.Fire gives it).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,13 +18,6 @@ namespace DG.Tweening
         }
     }
 }
-
-namespace ArabicSupport
-{
-    public class ArabicFixer { }
-}
-
-public class ArabicText : MonoBehaviour { }
 
 namespace SciFiArsenal
 {
