@@ -189,7 +189,7 @@ public class Canon : MonoBehaviour {
         }
         else
         {
-            Projectile = Projectiles[int.Parse((DamageLevel % Projectiles.Count).ToString())]; 
+            Projectile = Projectiles[DamageLevel % Projectiles.Count]; 
         }
 
        
@@ -673,7 +673,7 @@ public class Canon : MonoBehaviour {
     {
         ItemName item = new ItemName();
 
-        item.isLocked = (CanonStatu == CanonStatu.Locked) ? true : false;
+        item.isLocked = CanonStatu == CanonStatu.Locked;
         item.props.cooldown = CoolDownLevel;
         item.props.critical_chance = ChanceCritiqueLevel;
         item.props.critical_damage = CritiqueLevel;

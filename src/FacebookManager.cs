@@ -75,7 +75,7 @@ public class FacebookManager : MonoBehaviour
     }
     public bool IsFbConnected()
     {
-        return PlayerPrefs.GetInt("Connected", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("Connected", 0) == 1;
     }
     public void FacebookLogin()
     {

@@ -23,8 +23,8 @@ public class PanelSetting : SingletonPanel<PanelSetting>
     {
         base.Awake();
         // Both prefs default to 1, so vibration and sound are on at first launch.
-        vibration = PlayerPrefs.GetInt("vibe", 1) != 0 ? true : false;
-        MyAudio.mute = PlayerPrefs.GetInt("SFX", 1) == 0 ? true : false;
+        vibration = PlayerPrefs.GetInt("vibe", 1) != 0;
+        MyAudio.mute = PlayerPrefs.GetInt("SFX", 1) == 0;
         // Each call flips the state. Calling it twice keeps the loaded value while still moving
         // the knob, setting the label colors and writing the pref.
         VibOnOff();
