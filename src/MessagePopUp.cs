@@ -8,9 +8,9 @@ public class MessagePopUp : DefultPopup
     /// <summary>
     /// Writes the argument into the label as-is, with no localization lookup here.
     /// </summary>
-    public void SetMessage(string msgKey)
+    public void SetMessage(string text)
     {
-        message.text = msgKey;
+        message.text = text;
     }
 
 }

@@ -5,10 +5,10 @@ public class OfflinePopUp : DefultPopup
 {
     public Text reward;
 
-    public void SetMessage(string msgKey)
+    public void SetMessage(string amount)
     {
 
-        reward.text = string.Format("{0:n0}", int.Parse(msgKey));
+        reward.text = string.Format("{0:n0}", int.Parse(amount));
     }
 
     public void Claim()

@@ -5,8 +5,8 @@ public class RewardPopUp : DefultPopup {
     /// <summary>
     /// The argument is displayed as given; no key lookup happens.
     /// </summary>
-    public void SetMessage(string msgKey) {
-        reward.text=msgKey;
+    public void SetMessage(string amount) {
+        reward.text=amount;
 	}
     public void ClaimReward(){
         SingletonMonoBehaviour<OfflineEarning>.Instance.ClaimReward ();
